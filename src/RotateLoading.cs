@@ -1,0 +1,16 @@
+using UnityEngine;
+
+public class RotateLoading : MonoBehaviour 
+{
+	// Use this for initialization
+	void Start () 
+    {
+		
+	}
+	
+	// Update is called once per frame
+	void Update () 
+    {
+        transform.Rotate(0, 0, -5);
+	}
+}
