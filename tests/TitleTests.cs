@@ -1,0 +1,17 @@
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using Xunit;
+
+public class TitleTests
+{
+    [Fact]
+    public void TapOpensTheLevelSelectOnceAndEscapeQuits()
+    {
+        Play.Start("tap 0 0");
+        Assert.Equal("LevelSelect", SceneManager.GetActiveScene().name);
+        Assert.Contains("Authentication succesful", Play.Log());
+        Play.Start("key escape");
+        Assert.True(Application.quitRequested);
+        Assert.Equal("Title", SceneManager.GetActiveScene().name);
+    }
+}
