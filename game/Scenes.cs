@@ -31,7 +31,8 @@ public static class Scenes
     static GameObject Obj(string name, GameObject parent = null, bool active = true)
     {
         var go = new GameObject(name);
-        if (parent != null) go.transform.SetParent(parent.transform);
+        // A child sits on its parent, as in the editor's scenes.
+        if (parent != null) { go.transform.SetParent(parent.transform); go.transform.localPosition = Vector3.zero; }
         go.SetActive(active);
         return go;
     }
@@ -281,7 +282,7 @@ public static class Scenes
         {
             Add<Image>(Obj("ShurikenArrow", canvas));
             GameObject panel = Obj("TutorialPanel", canvas, false);
-            Add<OpenShurikens>(Obj("Tutorial", canvas), o =>
+            Add<OpenShurikens>(Obj("TutorialManager", canvas), o =>
             {
                 o.tutorial = panel;
                 o.tutorialText = Label("TutorialText", panel);
@@ -360,7 +361,7 @@ public static class Scenes
             c.rotSpeed = 90; c.arrowOffset = 2; c.scaleOffset = 1; c.arrowMultiplier = 1; c.scaleMultiplier = 0.2f;
             c.frequency = 5; c.amplitude = 0.5f; c.fadeTime = 0.5f; c.fadeStrength = 2; c.sizeStrength = 3;
             c.slash = Add<ParticleSystem>(player);
-            c.dashSound = Add<AudioSource>(player); c.shurikenSound = Add<AudioSource>(player); c.bushSound = Add<AudioSource>(player);
+            c.dashSound = Add<AudioSource>(player); c.shurikenSound = Add<AudioSource>(player); c.bushSound = Add<AudioSource>(player, s => s.length = 1);
         });
         return player;
     }

@@ -443,14 +443,15 @@ public class PlayerControls : MonoBehaviour {
 			float wallCheckLength = GetWallHitRange(dashVector.magnitude);
 
 			// Two parallel rays offset by wallHitRadius cover the player's width. On a hit, the
-			// step is cut to stop agent.radius short of the wall. Bushes don't stop a dash.
-			if (Physics.Raycast(transform.position + transform.right * wallHitRadius + Vector3.up, dashVector, out wallHit, wallCheckLength, obstacleMask) && wallHit.transform.tag != "Bush") {
+			// step is cut to stop agent.radius short of the wall. dashMask holds walls and props, so
+			// bushes neither stop a dash nor hide a wall behind them.
+			if (Physics.Raycast(transform.position + transform.right * wallHitRadius + Vector3.up, dashVector, out wallHit, wallCheckLength, dashMask) && wallHit.transform.tag != "Bush") {
 				// If the wall is closer than agent.radius, this length goes negative and the step
 				// moves the player backwards.
 				dashVector = currentSwipe.normalized * (wallHit.distance - agent.radius);
 				dashing = false;
 			}
-			if (Physics.Raycast(transform.position - transform.right * wallHitRadius + Vector3.up, dashVector, out wallHit, wallCheckLength, obstacleMask) && wallHit.transform.tag != "Bush") {
+			if (Physics.Raycast(transform.position - transform.right * wallHitRadius + Vector3.up, dashVector, out wallHit, wallCheckLength, dashMask) && wallHit.transform.tag != "Bush") {
 				dashVector = currentSwipe.normalized * (wallHit.distance - agent.radius);
 				dashing = false;
 			}

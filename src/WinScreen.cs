@@ -188,18 +188,11 @@ public class WinScreen : MonoBehaviour {
         // Only an improved medal pays out, so repeating gold gives no extra shuriken.
         if (PlayerPrefs.GetInt(level.levelNumber.ToString() + "_score", 0) < playerScore || !PlayerPrefs.HasKey(level.levelNumber.ToString() + "_score")) {
             if (playerScore == 3) {
-                // The first shuriken is stored but shurikenPlayer and the effect are not updated
-                // on this path.
-                if(!PlayerPrefs.HasKey("shurikens")) { 
-                    PlayerPrefs.SetInt("shurikens", 1);
-                }
-                else {
-                    int temp = PlayerPrefs.GetInt("shurikens", 0) + 1;
-                    PlayerPrefs.SetInt("shurikens", temp);
-                    level.player.GetComponent<PlayerStatus>().shurikenPlayer = temp;
-                    if (PlayerPrefs.HasKey("OpenShurikens") && PlayerPrefs.GetInt("OpenShurikens") == 1) {
-                        earnShurikenEffect.UpdateShurikensEffect(temp);
-                    }
+                int temp = PlayerPrefs.GetInt("shurikens", 0) + 1;
+                PlayerPrefs.SetInt("shurikens", temp);
+                level.player.GetComponent<PlayerStatus>().shurikenPlayer = temp;
+                if (PlayerPrefs.HasKey("OpenShurikens") && PlayerPrefs.GetInt("OpenShurikens") == 1) {
+                    earnShurikenEffect.UpdateShurikensEffect(temp);
                 }
             }
             PlayerPrefs.SetInt(level.levelNumber.ToString() + "_score", playerScore);

@@ -121,6 +121,8 @@ namespace UnityEngine
         bool stopped;
         Vector3 target;
         bool hasTarget;
+        // Turning the agent off stops it and drops its path, as the engine's does.
+        public new bool enabled { get => base.enabled; set { if (!value) { hasTarget = false; velocity = Vector3.zero; } base.enabled = value; } }
 
         public Vector3 destination { get => hasTarget ? target : transform.position; set => SetDestination(value); }
 

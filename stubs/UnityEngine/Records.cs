@@ -17,15 +17,18 @@ namespace UnityEngine
         internal override void Copied() => parameters = new Dictionary<string, object>(parameters);
     }
 
-    // `plays` counts the times it was started.
+    // `plays` counts the times it was started; a clip of `length` seconds ends by itself (0: plays on).
     public class AudioSource : Behaviour
     {
         public bool mute;
-        public bool isPlaying;
+        public float length;
+        bool playing;
+        float startedAt;
+        public bool isPlaying => playing && (length <= 0 || Time.time - startedAt < length);
         public int plays;
-        public void Play() { isPlaying = true; plays++; }
+        public void Play() { playing = true; startedAt = Time.time; plays++; }
         public void PlayDelayed(float delay) => Play();
-        public void Stop() => isPlaying = false;
+        public void Stop() => playing = false;
     }
 
     public class ParticleSystem : Component
