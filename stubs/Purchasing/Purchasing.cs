@@ -10,7 +10,7 @@ namespace UnityEngine.Purchasing
 
     public enum PurchaseFailureReason { PaymentDeclined, ProductUnavailable }
 
-    public enum InitializationFailureReason { PurchasingUnavailable, NoProductsAvailable, AppNotKnown }
+    public enum InitializationFailureReason { PurchasingUnavailable }
 
     public class StandardPurchasingModule
     {
