@@ -66,6 +66,9 @@ public static class Scenes
         return Add<Collider>(go, c => { c.center = center; c.size = size; c.isTrigger = trigger; });
     }
 
+    // The level's leaderboard id, from the game's own table.
+    static string Board(int level) => (string)typeof(Ninja).GetField("leaderboard_level" + level).GetValue(null);
+
     static GameObject Loading(GameObject parent)
     {
         GameObject go = Obj("Loading", parent, false);
@@ -139,7 +142,7 @@ public static class Scenes
         {
             int level = i + 1;
             select.levels[i] = Btn("Level" + level, canvas, () => select.LevelSelection(level));
-            string board = (string)typeof(Ninja).GetField("leaderboard_level" + level).GetValue(null);
+            string board = Board(level);
             select.leaderboards[i] = Btn("Leaderboard" + level, canvas, () => boards.ShowSpecificLeaderBoard(board));
             Label("Text", select.leaderboards[i].gameObject, "Leaderboard");
             GameObject prize = Obj("Prize" + level, canvas);
@@ -211,7 +214,7 @@ public static class Scenes
         back.loading = Loading(canvas);
 
         level.levelNumber = number;
-        level.leaderboardId = (string)typeof(Ninja).GetField("leaderboard_level" + number).GetValue(null);
+        level.leaderboardId = Board(number);
         level.resetTime = 3; level.checkTime = 0.5f; level.cameraResetTime = 1;
         level.retryResetTime = 0.5f; level.retryCameraResetTime = 0.2f;
         Text timer = Label("Timer", canvas);

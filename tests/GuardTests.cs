@@ -9,18 +9,10 @@ public class GuardTests
     static Vector3 At(string name) => GameObject.Find(name).transform.position;
     static bool Alerted(EnemyGuard g) => g.GetComponent<Animator>().parameters.TryGetValue("alert", out object a) && (bool)a;
 
-    // Level1 from the title, started, countdown over.
-    static void StartLevel(params string[] arrange)
-    {
-        Play.Start();
-        foreach (string key in arrange) PlayerPrefs.SetInt(key, 1);
-        Play.Do("tap 0 0", "click Level1", "wait 1.5", "tap 0 0", "wait 3.2");
-    }
-
     [Fact]
     public void GuardShootsASeenPlayerAndTheLevelResetsShowingTheShopHintAtTheFifthDeath()
     {
-        StartLevel("OpenShurikens");
+        Play.Level(1, ("OpenShurikens", 1));
         PlayerStatus player = Play.Find<PlayerStatus>("Player");
         LevelManager level = Play.Find<LevelManager>("LevelManager");
         for (int death = 1; death <= 5; death++)
@@ -50,7 +42,7 @@ public class GuardTests
     [Fact]
     public void PatrolLoopsWithPausesPastAPlayerInTheBushAndAPushedGuardReturnsToItsPost()
     {
-        StartLevel();
+        Play.Level(1);
         Play.Do("tap -10 0", "wait 3.2");
         Assert.Equal(new Vector3(-12, 0, 20), At("Guard2"));
         Play.Do("wait 0.5");
@@ -74,7 +66,7 @@ public class GuardTests
     [Fact]
     public void WallHidesAPlayerInTheConeButAGuardNoticesOneRightBehindIt()
     {
-        StartLevel();
+        Play.Level(1);
         Play.Do("tap 0 4", "wait 2");
         Assert.Equal(S.StandGuard, G(1).state);
         Play.Do("tap 9 -2", "wait 2", "tap 9 9", "wait 2", "tap 10.7 12", "wait 0.7");
@@ -85,7 +77,7 @@ public class GuardTests
     [Fact]
     public void LostPlayerSendsAGuardToWhereItWasButAnEliteHoldsAndRadios()
     {
-        StartLevel();
+        Play.Level(1);
         Play.Do("tap 0 -1.5", "wait 0.3");
         Assert.Equal(S.SeeingPlayer, G(5).state);
         Play.Do("tap 0 3", "wait 0.5");
@@ -97,7 +89,7 @@ public class GuardTests
         Assert.Equal(S.StandGuard, G(5).state);
         Assert.Equal(new Vector3(0, 0, -13), At("Guard5"));
 
-        StartLevel();
+        Play.Level(1);
         Play.Do("tap 9 -2", "wait 2", "tap 9 9", "wait 2", "tap 5 9", "wait 0.7");
         Assert.Equal(S.SeeingPlayer, G(3).state);
         Play.Do("swipe 5 9 10 4", "wait 0.5");
@@ -112,7 +104,7 @@ public class GuardTests
     [Fact]
     public void GuardWalksToABodyAndRadiosWhileAnEliteRadiosFromItsPost()
     {
-        StartLevel();
+        Play.Level(1);
         Play.Do("tap 0 2", "wait 0.5"); // out of reach from the body
         G(4).Die();
         Play.Do("wait 0.2");
@@ -128,7 +120,7 @@ public class GuardTests
         Assert.Equal(G(1).readyTime, G(1).reactionTimer, 3);
         Assert.Equal(G(1).readyVision, (float)typeof(EnemyGuard).GetField("fieldOfVision", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(G(1)), 3);
 
-        StartLevel();
+        Play.Level(1);
         G(1).Die();
         Play.Do("wait 2");
         Assert.False(Alerted(G(4)));
@@ -140,7 +132,7 @@ public class GuardTests
     [Fact]
     public void BodyBehindTheWallIsNotSeen()
     {
-        StartLevel();
+        Play.Level(1);
         G(4).transform.position = new Vector3(0, 0, 3);
         G(4).Die();
         Play.Do("wait 3");
@@ -151,7 +143,7 @@ public class GuardTests
     [Fact]
     public void DashThroughTheBushBringsLivingGuardsNearbyAndTurnsAnElite()
     {
-        StartLevel();
+        Play.Level(1);
         G(4).Die();
         PlayerControls controls = Play.Find<PlayerControls>("Player");
         Play.Do("swipe 0 0 -5 0", "wait 0.3");
@@ -167,7 +159,7 @@ public class GuardTests
         Play.Do("wait 1", "swipe -15 0 -10 0", "wait 0.3"); // back through
         Assert.Equal(2, controls.bushSound.plays);
 
-        StartLevel();
+        Play.Level(1);
         Play.Do("tap -9 2", "wait 2", "swipe -9 2 -4 2", "wait 0.2");
         Assert.Equal(S.AfterPlayer, G(3).state);
         Assert.True(Alerted(G(3)));

@@ -5,9 +5,6 @@ using Xunit;
 
 public class LevelTests
 {
-    // Level1 from the level select, started and counted down: controls are on.
-    static readonly string[] started = { "tap 0 0", "click Level1", "wait 1.5", "tap 0 0", "wait 3.2" };
-
     static string Text(string name) => Play.Find<Text>(name).text;
     static Vector3 At(string name) => GameObject.Find(name).transform.position;
 
@@ -43,7 +40,7 @@ public class LevelTests
         // Once the level has a saved time, the timer shows the running time.
         Play.Start();
         PlayerPrefs.SetFloat("1_time", 20);
-        Play.Do(started);
+        Play.Enter(1);
         Play.Do("wait 1");
         Assert.InRange(float.Parse(Text("Timer"), System.Globalization.CultureInfo.InvariantCulture), 1f, 1.5f);
     }
@@ -51,7 +48,7 @@ public class LevelTests
     [Fact]
     public void TapsWalkWithPointersCameraFollowsAndPinchTogglesOverview()
     {
-        Play.Start(started);
+        Play.Level(1);
         PlayerControls controls = Play.Find<PlayerControls>("Player");
         Play.Do("tap 5 0");
         Assert.True(controls.arrowPointer.activeSelf && controls.groundPointer.activeSelf && controls.fadeOut.activeSelf);
@@ -76,7 +73,7 @@ public class LevelTests
     [Fact]
     public void SwipeDashesThroughGuardsAndShortSwipeWalks()
     {
-        Play.Start(started);
+        Play.Level(1);
         Play.Do("swipe 0 0 0 -5", "wait 1");
         Near(0, -15, At("Player"));
         Assert.False(Play.Find<EnemyGuard>("Guard4").alive);
@@ -90,13 +87,13 @@ public class LevelTests
     [Fact]
     public void DashStopsShortOfWallsAndPropsButNotBushes()
     {
-        Play.Start(started);
+        Play.Level(1);
         Play.Do("swipe 0 0 0 5", "wait 1");
         Near(0, 5, At("Player"));
-        Play.Start(started);
+        Play.Level(1);
         Play.Do("swipe 0 0 5 0", "wait 1");
         Near(8.5f, 0, At("Player"));
-        Play.Start(started);
+        Play.Level(1);
         Play.Do("swipe 0 0 -5 0", "wait 1");
         Near(-15, 0, At("Player"));
     }
@@ -104,7 +101,7 @@ public class LevelTests
     [Fact]
     public void EscapeReturnsToLevelSelect()
     {
-        Play.Start(started);
+        Play.Level(1);
         Play.Do("key escape", "wait 0.1");
         Assert.Equal("LevelSelect", SceneManager.GetActiveScene().name);
     }

@@ -34,5 +34,17 @@ public static class Play
         return text;
     }
 
+    // Opens level N from the title as a user would, with prefs set first; controls are on at the end.
+    public static void Level(int n, params (string key, int value)[] prefs)
+    {
+        Start();
+        if (n > 1) PlayerPrefs.SetFloat(n - 1 + "_time", 100);
+        foreach (var p in prefs) PlayerPrefs.SetInt(p.key, p.value);
+        Enter(n);
+    }
+
+    // From the title into level N, started and counted down.
+    public static void Enter(int n) => Do("tap 0 0", "click Level" + n, "wait 1.5", "tap 0 0", "wait 3.2");
+
     public static T Find<T>(string name) => GameObject.Find(name).GetComponent<T>();
 }

@@ -11,7 +11,7 @@ public class ShurikenTests
     [Fact]
     public void DoubleTapThrowsStageShurikensAtGuardsInSight()
     {
-        WinTests.StartLevel(6, ("OpenShurikens", 1), ("shurikens", 2));
+        Play.Level(6, ("OpenShurikens", 1), ("shurikens", 2));
         PlayerStatus player = Play.Find<PlayerStatus>("Player");
         Image[] icons = Play.Find<StartScreen>("LevelManager").shurikensToShow;
         Play.Do("tap 0 -10", "tap 0 -10", "wait 0.1");
@@ -42,7 +42,7 @@ public class ShurikenTests
     [Fact]
     public void WithoutStageStockTheOpenReserveIsSpentAndSaved()
     {
-        WinTests.StartLevel(1, ("OpenShurikens", 1), ("shurikens", 1));
+        Play.Level(1, ("OpenShurikens", 1), ("shurikens", 1));
         Play.Do("tap 0 -10", "tap 0 -10", "wait 0.1");
         Assert.False(Alive("Guard4"));
         Assert.Equal(0, PlayerPrefs.GetInt("shurikens"));
@@ -51,7 +51,7 @@ public class ShurikenTests
         // The reserve is out, or it is not open: nothing is thrown.
         Play.Do("wait 0.3", "tap 0 -13", "tap 0 -13", "wait 0.1");
         Assert.True(Alive("Guard5"));
-        WinTests.StartLevel(1, ("shurikens", 5));
+        Play.Level(1, ("shurikens", 5));
         Play.Do("tap 0 -10", "tap 0 -10", "wait 0.1");
         Assert.True(Alive("Guard4"));
         Assert.Equal(5, PlayerPrefs.GetInt("shurikens"));
@@ -61,7 +61,7 @@ public class ShurikenTests
     [Fact]
     public void OutOfSightThePlayerWalksToTheGuardThenThrows()
     {
-        WinTests.StartLevel(6);
+        Play.Level(6);
         Play.Do("tap 0 12", "tap 0 12", "wait 0.3");
         Assert.True(Alive("Guard1"));
         Assert.True(Play.Find<NavMeshAgent>("Player").velocity.z > 0);
@@ -73,7 +73,7 @@ public class ShurikenTests
     [Fact]
     public void OlderThrowShurikenKillsInSight()
     {
-        WinTests.StartLevel(1);
+        Play.Level(1);
         Play.Find<PlayerControls>("Player").gameObject.AddComponent<ThrowShuriken>().delay = 0.4f;
         Play.Do("tap 0 -10", "tap 0 -10", "wait 0.1");
         Assert.False(Alive("Guard4"));

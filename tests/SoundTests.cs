@@ -58,7 +58,7 @@ public class SoundTests
     [Fact]
     public void MovingGuardPlaysItsTwoStepsInTurnAndAStillOneStops()
     {
-        Play.Start("tap 0 0", "click Level1", "wait 1.5", "tap 0 0", "wait 3.2");
+        Play.Level(1);
         FootStepPlayer patrol = Play.Find<FootStepPlayer>("Guard2"), post = Play.Find<FootStepPlayer>("Guard1");
         string order = "";
         for (int i = 0; i < 45; i++)

@@ -7,15 +7,6 @@ using Xunit;
 
 public class WinTests
 {
-    // Opens level N as a user would, with prefs set first; controls are on at the end.
-    internal static void StartLevel(int n, params (string key, int value)[] prefs)
-    {
-        Play.Start();
-        if (n > 1) PlayerPrefs.SetFloat(n - 1 + "_time", 100);
-        foreach (var p in prefs) PlayerPrefs.SetInt(p.key, p.value);
-        Play.Do("tap 0 0", "click Level" + n, "wait 1.5", "tap 0 0", "wait 3.2");
-    }
-
     // Guards 1-3 die directly; a dash south kills 4 and 5, and the next check wins.
     static void Win(float time = -1)
     {
@@ -30,7 +21,7 @@ public class WinTests
     [Fact]
     public void LastGuardWinsAndASlowerRetryKeepsTheBest()
     {
-        StartLevel(1);
+        Play.Level(1);
         Win();
         LevelManager level = Play.Find<LevelManager>("LevelManager");
         float first = level.timeToShow;
@@ -69,7 +60,7 @@ public class WinTests
     [Fact]
     public void FirstGoldWithShurikensOpenEarnsOneWithItsEffect()
     {
-        StartLevel(20, ("OpenShurikens", 1));
+        Play.Level(20, ("OpenShurikens", 1));
         Win();
         Assert.Equal(1, PlayerPrefs.GetInt("shurikens"));
         Assert.Equal(1, Play.Find<PlayerStatus>("Player").shurikenPlayer);
@@ -92,7 +83,7 @@ public class WinTests
     [Fact]
     public void NextAndBackLoadAndShowAnAdOnlyWhenDue()
     {
-        StartLevel(2);
+        Play.Level(2);
         Win();
         Assert.False(AdOn("NextLevelButton")); // level 3 has no time yet
         Assert.Equal("Level3", SceneManager.GetActiveScene().name);

@@ -40,7 +40,6 @@ namespace GooglePlayGames
 
         public static bool DebugLogEnabled;
 
-        public PlayGamesClientConfiguration configuration;
         // Scores reported per leaderboard id, in the order reported.
         public Dictionary<string, List<long>> scores = new Dictionary<string, List<long>>();
         // Last progress reported per achievement id.
@@ -50,24 +49,19 @@ namespace GooglePlayGames
 
         readonly PlayGamesLocalUser user = new PlayGamesLocalUser();
 
-        PlayGamesPlatform(PlayGamesClientConfiguration config)
-        {
-            configuration = config;
-        }
-
         public static PlayGamesPlatform Instance
         {
             get
             {
                 if (instance == null)
-                    instance = new PlayGamesPlatform(new PlayGamesClientConfiguration.Builder().Build());
+                    instance = new PlayGamesPlatform();
                 return instance;
             }
         }
 
         public static void InitializeInstance(PlayGamesClientConfiguration config)
         {
-            instance = new PlayGamesPlatform(config);
+            instance = new PlayGamesPlatform();
         }
 
         public static PlayGamesPlatform Activate()

@@ -47,13 +47,7 @@ namespace UnityEngine
         // Unloads the scene but for the kept objects, builds the new one, then wakes and starts it.
         public static void LoadScene(int index)
         {
-            foreach (GameObject go in objects.ToList())
-                if (!go.transform.root.gameObject.keep)
-                {
-                    objects.Remove(go);
-                    go.destroyed = true;
-                    foreach (Component c in go.components) c.destroyed = true;
-                }
+            foreach (GameObject go in objects.Where(g => g.transform.parent == null && !g.keep).ToList()) Remove(go);
             coroutines.RemoveAll(c => c.owner == null);
             touching.Clear();
             activeScene = index;
