@@ -469,12 +469,12 @@ public class EnemyGuard : MonoBehaviour
             // measured in the horizontal plane only.
             playerDirection.y = 0;
             
+            // whether the player is actually being seen this frame
+            bool playerSpotted = false;
+
             // determine if the player is in the sight range and close to the guard, or very close to the guard
             if (Vector3.Angle(transform.forward, playerDirection) < fieldOfVision || playerDirection.magnitude < 1.1)
             {
-                // whether the player is actually being seen this frame
-                bool playerSpotted = false;
-
                 // cast a ray to the player, but it has a screen of width peekwidth, they have to be able to see the middle ray but can include the two parallel rays outside of it, so it casts two rays out of the middle
                 if (!Physics.Raycast(transform.position + Vector3.right * peekWidth/2 + Vector3.up, playerDirection, playerDirection.magnitude, obstacleMask) && !Physics.Raycast(transform.position - Vector3.right * peekWidth / 2 + Vector3.up, playerDirection, playerDirection.magnitude, obstacleMask))
                 {
@@ -523,54 +523,54 @@ public class EnemyGuard : MonoBehaviour
                         }
                     }
                 }
+            }
 
-                // Sight is lost only for a guard that was seeing the player. This includes the
-                // player leaving the cone angle while a ray still passes.
-                if (!playerSpotted && state == State.SeeingPlayer)
+            // Sight is lost only for a guard that was seeing the player. This includes the
+            // player leaving the cone angle while a ray still passes.
+            if (!playerSpotted && state == State.SeeingPlayer)
+            {
+                // if he is no longer seen, then the player is out of line of sight, and the player cannot see the player
+                if (elite)
                 {
-                    // if he is no longer seen, then the player is out of line of sight, and the player cannot see the player
-                    if (elite)
-                    {
-                        // alert all enemies first
-                        alertAll = true;
+                    // alert all enemies first
+                    alertAll = true;
 
-                        // alert animation
-                        animator.SetBool("alertOthers", true);
+                    // alert animation
+                    animator.SetBool("alertOthers", true);
 
-                        // change the state
-                        state = State.AfterPlayer;
+                    // change the state
+                    state = State.AfterPlayer;
 
-                        // set destination to where the player was seen
-                        SetDestination(transform.position);
-                    }
-                    else
-                    {
-                        // go to the last known position of the player
-                        state = State.AfterPlayer;
-                        // The guard chases the player's position at the moment sight is lost, not
-                        // a stored sighting. Elite guards instead hold their position and radio
-                        // the others.
-                        SetDestination(player.transform.position);
-
-                        // restart the agent
-                        agent.Resume();
-
-                        // resume autobraking
-                        agent.autoBraking = true;
-                    }
-
-                    // reset the reaction timer
-                    reactionTimer = readyTime;
-
-                    // reset the field of view
-                    SetVisionConeColor(alertColor);
-
-                    // turn off the laser
-                    render.enabled = false;
-                    // The reaction timer was set to readyTime above, so the next sighting fires
-                    // faster than the first one did.
-                    animator.SetBool("seeingPlayer", false);
+                    // set destination to where the player was seen
+                    SetDestination(transform.position);
                 }
+                else
+                {
+                    // go to the last known position of the player
+                    state = State.AfterPlayer;
+                    // The guard chases the player's position at the moment sight is lost, not
+                    // a stored sighting. Elite guards instead hold their position and radio
+                    // the others.
+                    SetDestination(player.transform.position);
+
+                    // restart the agent
+                    agent.Resume();
+
+                    // resume autobraking
+                    agent.autoBraking = true;
+                }
+
+                // reset the reaction timer
+                reactionTimer = readyTime;
+
+                // reset the field of view
+                SetVisionConeColor(alertColor);
+
+                // turn off the laser
+                render.enabled = false;
+                // The reaction timer was set to readyTime above, so the next sighting fires
+                // faster than the first one did.
+                animator.SetBool("seeingPlayer", false);
             }
         }
 

@@ -21,14 +21,14 @@ public class FadeOut : MonoBehaviour
     // Update is called once per frame
     void Update()
     {
-        for (int i = 0; i < fadeTimer; i++)
+        if (fadeTimer > 0)
         {
-            // Color alpha runs from 0 to 1, so subtracting 5 drops it below zero in a single pass.
+            // Color alpha runs from 0 to 1, so each frame takes 5/255 off it, a byte alpha of 5.
             // A fadeTimer of 0 or less leaves the color unchanged.
-            colorToFade.a = colorToFade.a - 5;
+            colorToFade.a = colorToFade.a - 5 / 255f;
 
             rendFader.color = colorToFade;
-
+            fadeTimer--;
         }
     }
 }

@@ -450,6 +450,8 @@ public class PlayerControls : MonoBehaviour {
 				// moves the player backwards.
 				dashVector = currentSwipe.normalized * (wallHit.distance - agent.radius);
 				dashing = false;
+				// The second ray then only counts a nearer wall.
+				wallCheckLength = wallHit.distance;
 			}
 			if (Physics.Raycast(transform.position - transform.right * wallHitRadius + Vector3.up, dashVector, out wallHit, wallCheckLength, dashMask) && wallHit.transform.tag != "Bush") {
 				dashVector = currentSwipe.normalized * (wallHit.distance - agent.radius);

@@ -88,6 +88,11 @@ public class GuardTests
         Assert.Equal(Vector3.zero, At("Player"));
         Assert.Equal(S.StandGuard, G(5).state);
         Assert.Equal(new Vector3(0, 0, -13), At("Guard5"));
+        Play.Do("tap 0 -1.5", "wait 0.3");
+        GameObject.Find("Player").transform.position = new Vector3(4, 0, -12); // out of the cone at once, ray still clear
+        Play.Do("wait 0.034");
+        Assert.Equal(S.AfterPlayer, G(5).state);
+        Assert.InRange(G(5).GetComponent<NavMeshAgent>().destination.x, 3.8f, 4f);
 
         Play.Level(1);
         Play.Do("tap 9 -2", "wait 2", "tap 9 9", "wait 2", "tap 5 9", "wait 0.7");

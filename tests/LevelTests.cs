@@ -96,6 +96,9 @@ public class LevelTests
         Play.Level(1);
         Play.Do("swipe 0 0 -5 0", "wait 1");
         Near(-15, 0, At("Player"));
+        Play.Level(1);
+        Play.Do("tap 8 1.2", "wait 2", "swipe 8 1.2 5 4.2", "wait 1"); // side rays meet the wall's east and south faces
+        Near(4.07f, 5.13f, At("Player"));
     }
 
     [Fact]
