@@ -166,18 +166,16 @@ public class PlayerControls : MonoBehaviour {
 		RaycastHit hit;
 		RaycastHit initialHit;
 
-		// The names are crossed over: hit is the ground under the press start, and initialHit is
-		// the ground under the current pointer.
-		bool isHit = Physics.Raycast(initRay, out hit, rayDistance, groundMask);
-		bool isMoving = Physics.Raycast(ray, out initialHit, rayDistance, groundMask);
+		bool isHit = Physics.Raycast(initRay, out initialHit, rayDistance, groundMask);
+		bool isMoving = Physics.Raycast(ray, out hit, rayDistance, groundMask);
 
 		// Dragging and showing area indicator
 		if (Input.GetMouseButton(0) && isHit && isMoving && isDown && Input.touchCount <= 1) {
-			touchAreaIndicator.transform.position = hit.point;
+			touchAreaIndicator.transform.position = initialHit.point;
 			if (!touchAreaIndicator.activeSelf) {
 				touchAreaIndicator.SetActive(true);
 			}
-			Vector3 distance = initialHit.point - hit.point;
+			Vector3 distance = hit.point - initialHit.point;
 			if (distance.magnitude > actualDragDistance) {
 				if (!dashIndicator.activeSelf) {
 					dashIndicator.SetActive(true);
@@ -197,20 +195,20 @@ public class PlayerControls : MonoBehaviour {
 				} else {
 					arrowHead.transform.localPosition = Vector3.right;
 				}
-			}  else if (dashIndicator.gameObject.activeSelf) {
-				dashIndicator.gameObject.SetActive(false);
+			}  else if (dashIndicator.activeSelf) {
+				dashIndicator.SetActive(false);
 			}
 
 			
 		}
 		// Touch Released 
 		if (Input.GetMouseButtonUp(0) && isMoving && isHit && GetComponent<PlayerStatus>().alive && isDown && Input.touchCount <= 1) {
-			lastPoint = initialHit.point;
-			firstPoint = hit.point;
+			lastPoint = hit.point;
+			firstPoint = initialHit.point;
 			isDown = false;
 
-			dashIndicator.gameObject.SetActive(false);
-			touchAreaIndicator.gameObject.SetActive(false);
+			dashIndicator.SetActive(false);
+			touchAreaIndicator.SetActive(false);
 
 
 			Debug.Log(actualDragDistance + " " + Mathf.Abs(lastPoint.x - firstPoint.x) + " " + Mathf.Abs(lastPoint.z - firstPoint.z));
@@ -270,8 +268,8 @@ public class PlayerControls : MonoBehaviour {
 		arrowPointer.transform.Rotate(0, Time.deltaTime * rotSpeed, 0);
 
 
-		Vector3 scalar = Vector3.one * (Mathf.Sin(inputWobblyTimer * frequency + phase) * amplitude * scaleMultiplier + scaleOffset);
-		groundPointer.transform.localScale = scalar;
+		Vector3 pointerScale = Vector3.one * (Mathf.Sin(inputWobblyTimer * frequency + phase) * amplitude * scaleMultiplier + scaleOffset);
+		groundPointer.transform.localScale = pointerScale;
 
 		inputWobblyTimer += Time.deltaTime;
 
@@ -460,33 +458,33 @@ public class PlayerControls : MonoBehaviour {
 
 			// Left kill vector
 			float killCheckLength = GetKillRange(dashVector.magnitude);
-			RaycastHit leftHit;
+			RaycastHit killWallHit;
 			// 100 acts as "no wall", so it has to stay above any killCheckLength.
-			float leftWallHitDistance = 100f;
-			if (Physics.Raycast(transform.position + transform.right * killRadius + Vector3.up, dashVector, out leftHit, killCheckLength, obstacleMask) && leftHit.transform.tag != "Bush") {
-				leftWallHitDistance = leftHit.distance;
+			float killWallDistance = 100f;
+			if (Physics.Raycast(transform.position + transform.right * killRadius + Vector3.up, dashVector, out killWallHit, killCheckLength, obstacleMask) && killWallHit.transform.tag != "Bush") {
+				killWallDistance = killWallHit.distance;
 			}
 
 			RaycastHit[] hits = Physics.RaycastAll(transform.position + transform.right * killRadius + Vector3.up, dashVector, killCheckLength, enemyMask);
 			foreach (RaycastHit enemyRayHit in hits) {
 				// Assumes every collider on the Enemy layer has an EnemyGuard.
 				EnemyGuard enemyHit = enemyRayHit.collider.GetComponent<EnemyGuard>();
-				if (enemyHit.alive && enemyRayHit.distance < leftWallHitDistance) {
+				if (enemyHit.alive && enemyRayHit.distance < killWallDistance) {
 					enemyHit.Die();
 				}
 
 			}
 
 			// Right kill vector
-			leftWallHitDistance = 100f;
-			if (Physics.Raycast(transform.position - transform.right * killRadius + Vector3.up, dashVector, out leftHit, killCheckLength, obstacleMask) && leftHit.transform.tag != "Bush") {
-				leftWallHitDistance = leftHit.distance;
+			killWallDistance = 100f;
+			if (Physics.Raycast(transform.position - transform.right * killRadius + Vector3.up, dashVector, out killWallHit, killCheckLength, obstacleMask) && killWallHit.transform.tag != "Bush") {
+				killWallDistance = killWallHit.distance;
 			}
 
 			hits = Physics.RaycastAll(transform.position - transform.right * killRadius + Vector3.up, dashVector, killCheckLength, enemyMask);
 			foreach (RaycastHit enemyRayHit in hits) {
 				EnemyGuard enemyHit = enemyRayHit.collider.GetComponent<EnemyGuard>();
-				if (enemyHit.alive && enemyRayHit.distance < leftWallHitDistance) {
+				if (enemyHit.alive && enemyRayHit.distance < killWallDistance) {
 					enemyHit.Die();
 				}
 			}
