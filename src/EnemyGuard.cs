@@ -575,10 +575,10 @@ public class EnemyGuard : MonoBehaviour
         }
 
         // an array of the dead enemies this enemy has seen (because all of them need to be removed at the end of this block code, kind of hacky solution but I assume it could not find dead enemies at the time of checking then, with all the dead bodies all over the screen, this will take a while
-        GameObject[] aux = new GameObject[100];
+        GameObject[] foundDead = new GameObject[100];
 
         // counter so the right amount of dead enemies is removed after this block of code
-        int l = 0;
+        int foundCount = 0;
 
         // go through the list of undiscocvered dead enemies
         foreach (GameObject deadEnemy in levelManager.deadEnemiesUndiscovered)
@@ -608,18 +608,18 @@ public class EnemyGuard : MonoBehaviour
                 }
 
                 // set the dead enemy as one of the guys in the to be removed from the dead enemies present list
-                aux[l] = deadEnemy;
+                foundDead[foundCount] = deadEnemy;
 
                 // upgrade the number of dead enemies removed from the present list
-                ++l;
+                ++foundCount;
             }
         }
 
         // remove the guys from the list
-        foreach (GameObject deadEnemy in aux)
+        foreach (GameObject deadEnemy in foundDead)
         {
             // Bodies are removed after the loop because changing a List while a foreach runs over
-            // it throws. Slots in aux that were never filled stay null, and Remove(null) finds
+            // it throws. Slots in foundDead that were never filled stay null, and Remove(null) finds
             // nothing to remove.
             levelManager.deadEnemiesUndiscovered.Remove(deadEnemy);
         }
