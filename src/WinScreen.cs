@@ -179,7 +179,7 @@ public class WinScreen : MonoBehaviour {
         // Saves on a faster time or a first clear; the leaderboard gets hundredths, e.g. 12.345
         // seconds reports 1235.
         if (PlayerPrefs.GetFloat(level.levelNumber.ToString() + "_time", 0f) > timeFromLevel || !PlayerPrefs.HasKey(level.levelNumber.ToString() + "_time")) {
-            PlayerPrefs.SetFloat(level.levelNumber.ToString() + "_time", (float)timeFromLevel);
+            PlayerPrefs.SetFloat(level.levelNumber.ToString() + "_time", timeFromLevel);
             long convertedScore = Mathf.RoundToInt(timeFromLevel * 100F);
             Social.ReportScore(convertedScore, level.leaderboardId, (bool success) => {
                 Debug.Log(success ? "Reported score succesfully" : "Failed to report score");
@@ -188,11 +188,11 @@ public class WinScreen : MonoBehaviour {
         // Only an improved medal pays out, so repeating gold gives no extra shuriken.
         if (PlayerPrefs.GetInt(level.levelNumber.ToString() + "_score", 0) < playerScore || !PlayerPrefs.HasKey(level.levelNumber.ToString() + "_score")) {
             if (playerScore == 3) {
-                int temp = PlayerPrefs.GetInt("shurikens", 0) + 1;
-                PlayerPrefs.SetInt("shurikens", temp);
-                level.player.GetComponent<PlayerStatus>().shurikenPlayer = temp;
+                int shurikenCount = PlayerPrefs.GetInt("shurikens", 0) + 1;
+                PlayerPrefs.SetInt("shurikens", shurikenCount);
+                level.player.GetComponent<PlayerStatus>().shurikenPlayer = shurikenCount;
                 if (PlayerPrefs.HasKey("OpenShurikens") && PlayerPrefs.GetInt("OpenShurikens") == 1) {
-                    earnShurikenEffect.UpdateShurikensEffect(temp);
+                    earnShurikenEffect.UpdateShurikensEffect(shurikenCount);
                 }
             }
             PlayerPrefs.SetInt(level.levelNumber.ToString() + "_score", playerScore);
@@ -297,16 +297,16 @@ public class WinScreen : MonoBehaviour {
         // Uses the better of saved and current medal, so a slower run does not dim goals already
         // earned.
         int saved = PlayerPrefs.GetInt(level.levelNumber.ToString() + "_score", 0);
-        int check;
+        int bestScore;
         if (saved > playerScore)
-            check = saved;
+            bestScore = saved;
         else
-            check = playerScore;
-        if (check < 3) {
+            bestScore = playerScore;
+        if (bestScore < 3) {
             fadeGold.MakeTransparent();
             fadeGoldImg.MakeTransparent();
         }
-        if (check < 2) {
+        if (bestScore < 2) {
             fadeSilver.MakeTransparent();
             fadeSilverImg.MakeTransparent();
         }
