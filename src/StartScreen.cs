@@ -35,7 +35,7 @@ public class StartScreen : MonoBehaviour {
     public Image [] shurikensToShow;
     public Image shurikenGold;
     public Text playerShurikens;
-    int k;
+    int shownShurikens;
     public Text tutorialText;
 
     public float saveNewTimer;
@@ -66,7 +66,7 @@ public class StartScreen : MonoBehaviour {
         controls = player.GetComponent<PlayerControls>();
         status = player.GetComponent<PlayerStatus>();
         controls.enabled = false;
-        level = FindObjectOfType<LevelManager>().GetComponent<LevelManager>();
+        level = FindObjectOfType<LevelManager>();
         level.levelTime = 0;
         // Keep the inspector values so the countdown thresholds and the idle delay can be computed
         // or restored later.
@@ -85,8 +85,8 @@ public class StartScreen : MonoBehaviour {
         }
         // Shows one icon per stage shuriken; shurikensStage must not exceed shurikensToShow.Length
         // or the loop throws.
-        k = status.shurikensStage;
-        for (int i = 0;  i < k; i++) {
+        shownShurikens = status.shurikensStage;
+        for (int i = 0;  i < shownShurikens; i++) {
             shurikensToShow[i].enabled = true;
         }
         Debug.Log("StartScreen awaked");
@@ -121,10 +121,10 @@ public class StartScreen : MonoBehaviour {
 	void Update () {
         
         if (SceneManager.GetActiveScene().name == "Level6"  && tutorialText.enabled == true) {
-            for (int i = 0;  i <  k; i++) {
+            for (int i = 0;  i <  shownShurikens; i++) {
                 // Scale swings between 0.875 and 1.125 (sine times 0.125 plus 1).
                 newScale = Vector3.one * (Mathf.Sin(scaleTimer * 3 + 2) * 0.5f * 0.5f * 0.5f + 1);
-                (shurikensToShow[i]).gameObject.transform.localScale = newScale;
+                shurikensToShow[i].gameObject.transform.localScale = newScale;
                 // scaleTimer advances once per icon, so with three icons the pulse runs three
                 // times faster than real time; it also drives the arrow bob.
                 scaleTimer += Time.deltaTime;
@@ -187,9 +187,9 @@ public class StartScreen : MonoBehaviour {
                 timerToStart -= Time.deltaTime;
                 // Thresholds split timerToStart into thirds; with 3 seconds: above 2 shows "3",
                 // above 1 shows "2", otherwise "1".
-                if (timerToStart > timerSaved * 0.6666667f)
+                if (timerToStart > timerSaved * (2f / 3f))
                     textTimer.text = "3";
-                else if (timerToStart > timerSaved * 0.33333334f)
+                else if (timerToStart > timerSaved * (1f / 3f))
                     textTimer.text = "2";
                 else if (timerToStart > 0)
                     textTimer.text = "1";
@@ -199,8 +199,8 @@ public class StartScreen : MonoBehaviour {
                     timer = true;
                     textTimer.text = "GO!";
                     tutorialText.enabled = false;
-                    for (int i = 0; i < k; i++) {
-                        (shurikensToShow[i]).gameObject.transform.localScale = Vector3.one;
+                    for (int i = 0; i < shownShurikens; i++) {
+                        shurikensToShow[i].gameObject.transform.localScale = Vector3.one;
                     }
                     if (SceneManager.GetActiveScene().name == "Level6") {
                         shurikenArrowImg.enabled = false;
