@@ -174,18 +174,16 @@ public class SelectLevel : MonoBehaviour
 
     void EnableLeaderboardButton(Button lbButton, bool enable)
     {
-        Button button = lbButton.GetComponent<Button>();
-
         if(enable)
         {
-            button.image.enabled = true;
-            button.GetComponentInChildren<Text>().enabled = true;
+            lbButton.image.enabled = true;
+            lbButton.GetComponentInChildren<Text>().enabled = true;
         }
 
         else
         {
-            button.image.enabled = false;
-            button.GetComponentInChildren<Text>().enabled = false;
+            lbButton.image.enabled = false;
+            lbButton.GetComponentInChildren<Text>().enabled = false;
         }
 
         lbButton.interactable = enable;
