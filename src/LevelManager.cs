@@ -36,7 +36,7 @@ public class LevelManager : MonoBehaviour
 	public float retryCameraResetTime;
 
 	public GameObject bTextObj;
-	private BlowUpText bTextTxt;
+	private BlowUpText bTextScript;
 
 	public Text textToErase;
 
@@ -94,7 +94,7 @@ public class LevelManager : MonoBehaviour
 		Debug.Log("LevelManager Initialized");
 
 		//Blow up Text
-		bTextTxt = bTextObj.GetComponent<BlowUpText>();
+		bTextScript = bTextObj.GetComponent<BlowUpText>();
 
 		//Update text
 		text.text = "Level " + SceneManager.GetActiveScene().buildIndex.ToString();
@@ -283,7 +283,7 @@ public class LevelManager : MonoBehaviour
 		// This is read before win.win is cleared below, to tell whether this reset follows a win.
 		if (win.win)
 		{
-			bTextTxt.boolChecker();
+			bTextScript.boolChecker();
 			textToErase.text = string.Empty;
 		}
 
@@ -324,7 +324,7 @@ public class LevelManager : MonoBehaviour
 		win.silverImage.GetComponent<FadeImg>().Reset();
 		win.goldImage.GetComponent<FadeImg>().Reset();
 
-		bTextTxt.Reset();
+		bTextScript.Reset();
 
 		win.button.SetActive(false);
 		win.buttonNextLvl.SetActive(false);
